@@ -6,6 +6,14 @@ namespace ConsoleApplication1
     {
         static void Main(string[] args)
         {
+            switch (args.Length > 0 ? args[0] : null)
+            {
+                case "GenerationFun": GenerationFun(); return;
+                case "Generations": Generations(); return;
+                case "GenerateObjects": GenerateObjects(); return;
+                case "NativeTypes": NativeTypes(); return;
+            }
+
             var refin = new WeakReference(new object());
 
             GC.Collect();
@@ -50,10 +58,10 @@ namespace ConsoleApplication1
             GC.Collect();
             Console.WriteLine(GC.GetGeneration(objObj));
             Console.ReadLine();
-            objObj = null;
             GC.Collect();
-            // The argument is null here, so GetGeneration throws.
+            // An object never passes the oldest generation, so this prints 2 again.
             Console.WriteLine(GC.GetGeneration(objObj));
+            objObj = null;
         }
 
         static void GenerateObjects()
@@ -104,7 +112,7 @@ namespace ConsoleApplication1
             {
                 // Prints the current address of data; it varies between instances and can change
                 // after collections, since the pin lasts only inside fixed.
-                Console.WriteLine((int)ptr);
+                Console.WriteLine((long)ptr);
             }
         }
     }
