@@ -49,19 +49,19 @@ namespace ConsoleApplication1
 
         static void Generations()
         {
-            var objObj = new myObject();
-            Console.WriteLine(GC.GetGeneration(objObj));
+            var obj = new myObject();
+            Console.WriteLine(GC.GetGeneration(obj));
             Console.ReadLine();
             GC.Collect();
-            Console.WriteLine(GC.GetGeneration(objObj));
+            Console.WriteLine(GC.GetGeneration(obj));
             Console.ReadLine();
             GC.Collect();
-            Console.WriteLine(GC.GetGeneration(objObj));
+            Console.WriteLine(GC.GetGeneration(obj));
             Console.ReadLine();
             GC.Collect();
             // An object never passes the oldest generation, so this prints 2 again.
-            Console.WriteLine(GC.GetGeneration(objObj));
-            objObj = null;
+            Console.WriteLine(GC.GetGeneration(obj));
+            obj = null;
         }
 
         static void GenerateObjects()
