@@ -14,19 +14,19 @@ namespace ConsoleApplication1
                 case "NativeTypes": NativeTypes(); return;
             }
 
-            var refin = new WeakReference(new object());
+            var weakRef = new WeakReference(new object());
 
             GC.Collect();
 
             // IsAlive is read after a forced collection with no strong reference kept to the new
             // object, so it usually prints False; in debug builds or under a debugger the JIT may
             // extend lifetimes and it can stay True.
-            Console.WriteLine("Noch am leben? {0}", refin.IsAlive);
+            Console.WriteLine("Noch am leben? {0}", weakRef.IsAlive);
             Console.ReadLine();
 
             // Target returns null once the object was collected; reading it into a local first
             // avoids a race between IsAlive and Target.
-            var o = refin.Target;
+            var o = weakRef.Target;
 
             Console.WriteLine("Object is null {0}", o == null);
             Console.ReadLine();
